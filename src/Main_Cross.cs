@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class Main_Cross : MonoBehaviour {
+	public Transform cross;
+	public string nextScene;
+
+	void Start () {
+	}
+	
+	void Update () {
+		// Fire1 casts a ray along the cross; the object named exit quits and a dinosaur-tagged hit
+		// loads the scene named after that object.
+		if(Input.GetButtonDown("Fire1"))
+		{
+			GameObject go = Change(cross);
+			
+			if(go != null)
+			{
+				if(go.name.Equals("exit"))
+				{
+					Application.Quit();
+				}
+				else if(go.tag.Equals("dinosaur"))
+				{
+					// 载入该对象的场景
+					Loading.LoadLevel(go.name);
+				}
+			}
+		}
+	}
+
+	private GameObject Change(Transform cross) {
+		
+		Vector3 v3 = new Vector3 (0,0,0);
+		RaycastHit raycastHit;
+		GameObject go = null;
+
+		if (Physics.Raycast (cross.position, cross.forward, out raycastHit)) {
+			v3 = raycastHit.point;
+			go = raycastHit.collider.gameObject;
+		}
+		return go;
+	}
+}
