@@ -10,8 +10,19 @@ public static class Game
     public static void Main(string[] args)
     {
         Start(args.Length > 0 ? args[0] : "menu");
+        if (args.Contains("android")) Application.platform = RuntimePlatform.Android;
         string line;
-        while ((line = Console.ReadLine()) != null && Command(line)) { }
+        while ((line = Console.ReadLine()) != null)
+        {
+            try
+            {
+                if (!Command(line)) break;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.GetType().Name + ": " + e.Message);
+            }
+        }
     }
 
     public static void Start(string scene)
@@ -69,6 +80,7 @@ public static class Game
     static string Describe(GameObject g)
     {
         string text = g.name + (g.tag == "Untagged" ? "" : " [" + g.tag + "]") + " " + g.transform.position + " yaw " + g.transform.eulerAngles.y.ToString("F0");
+        if (!g.transform.localScale.Equals(new Vector3(1, 1, 1))) text += " scale " + g.transform.localScale;
         if (!g.activeInHierarchy) text += " inactive";
         Animal animal = g.GetComponent<Animal>();
         if (animal != null) text += " " + animal.status;

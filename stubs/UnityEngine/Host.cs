@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float frameTime = 0.02f;
         /// <summary>Builds the named scene's objects; Application.LoadLevel calls it at the end of the frame.</summary>
         public static Action<string> sceneBuilder;
         public static bool quit;
@@ -62,7 +61,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Time.deltaTime = frameTime * Time.timeScale;
+            Time.deltaTime = 0.02f * Time.timeScale;
             Time.time += Time.deltaTime;
             List<MonoBehaviour> behaviours = SceneComponents<MonoBehaviour>().ToList();
             foreach (MonoBehaviour behaviour in behaviours)
