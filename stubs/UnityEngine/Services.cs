@@ -13,9 +13,9 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { LinuxPlayer, Android }
 
-    public enum KeyCode { None, Escape, Home }
+    public enum KeyCode { Escape, Home }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieControlMode { CancelOnInput }
 
     public static class Time
     {
@@ -165,10 +165,7 @@ namespace UnityEngine
         public Texture2D texture => Texture2D.FromPng(bytes);
     }
 
-    public class AsyncOperation
-    {
-        public bool isDone => true;
-    }
+    public class AsyncOperation { }
 
     public class Texture2D : Object
     {
@@ -188,8 +185,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture;
-        public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
     }
 
     /// <summary>The bundle file is UTF-8 JSON: each component's type name with its field values (an Animation: its clip names).</summary>
