@@ -53,12 +53,7 @@ public static class Scenes
         return g;
     }
 
-    static TextMesh Text(string name, string text = "", Transform parent = null)
-    {
-        TextMesh mesh = Obj(name, 0, 0, 0, parent).AddComponent<TextMesh>();
-        mesh.text = text;
-        return mesh;
-    }
+    static TextMesh Text(string name, Transform parent = null) => Obj(name, 0, 0, 0, parent).AddComponent<TextMesh>();
 
     static void Back(string nextScene) => Obj("Back").AddComponent<ExitOnBack>().nextScene = nextScene;
 
@@ -148,7 +143,7 @@ public static class Scenes
         game.YObj = Obj("Y");
         game.NObj = Obj("N");
         game.lastObj = Obj("last");
-        game.tmLast = Text("rate", "", game.lastObj.transform);
+        game.tmLast = Text("rate", game.lastObj.transform);
         foreach (GameObject hidden in new[] { game.YObj, game.NObj, game.lastObj }) hidden.SetActive(false);
         Transform cross = Cross();
         cross.parent.gameObject.AddComponent<Game0001_Cross>().cross = cross;
