@@ -15,9 +15,7 @@ public class Game0001_Cross : MonoBehaviour {
 			if (Physics.Raycast (cross.position, cross.forward, out raycastHit)) {
 				go = raycastHit.collider.gameObject;
 			}
-			if(go == null)
-				return;
-			if(go == game.rightObj) {
+			if(go != null && go == game.rightObj) {
 				game.Right();
 			}
 			else if(System.Array.Exists(game.dinos, d => d.obj == go)) {

@@ -95,11 +95,11 @@ public class MenuTests : Playing
     [Fact]
     public void DownloadSceneShowsTheServersMessageOrThereIsNoThing()
     {
+        string message = Path.Combine(server, "dinosuar.jsp");
         Start("download");
         Do("frames 1");
-        Assert.Equal(File.ReadAllText(Path.Combine(server, "dinosuar.jsp")), Text("message"));
+        Assert.Equal(File.ReadAllText(message), Text("message"));
 
-        string message = Path.Combine(server, "dinosuar.jsp");
         File.Move(message, message + ".away");
         try
         {

@@ -6,10 +6,10 @@ public class WorldTests : Playing
 {
     static GameObject PlayerObj => GameObject.FindGameObjectWithTag("Player");
 
-    string StartWorld(string scene = "main")
+    void StartWorld(string scene = "main")
     {
         Start(scene);
-        return Do("frames 5");
+        Do("frames 5");
     }
 
     // Leaves one plant-eater, of the given mass, where it is put, facing along +z; the carnivore and the player

@@ -154,21 +154,22 @@ namespace UnityEngine
             {
                 if (g.destroyed) return;
                 foreach (Transform child in g.transform.children.ToList()) Destroy(child.gameObject);
-                foreach (Component component in g.components)
-                {
-                    if (component.awake) Send(component, "OnDestroy");
-                    component.destroyed = true;
-                }
+                foreach (Component component in g.components) End(component);
                 g.destroyed = true;
                 g.transform.parent?.children.Remove(g.transform);
                 objects.Remove(g);
             }
             else if (obj is Component component)
             {
-                if (component.awake) Send(component, "OnDestroy");
-                component.destroyed = true;
+                End(component);
                 component.gameObject.components.Remove(component);
             }
+        }
+
+        static void End(Component component)
+        {
+            if (component.awake) Send(component, "OnDestroy");
+            component.destroyed = true;
         }
 
         /// <summary>Clones an object with its children and components; references into its own hierarchy point at the clone's parts.</summary>
