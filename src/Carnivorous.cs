@@ -137,7 +137,7 @@ public class Carnivorous : Animal {
 	}
 
 	public override void EscapeChange() {
-		// The escape ends only when the enemy is at maxEscapeDistance or farther.
+		// The escape ends when the enemy is gone or at maxEscapeDistance or farther.
 		if(!IsEnemyAround()) {
 			time = 0;
 			status = Status.patrol;
@@ -386,7 +386,7 @@ public class Carnivorous : Animal {
 
 	public bool IsEnemyAround() {		//敌人有没有超出逃跑的范围
 
-		if(Vector3.Distance(gameObject.transform.position,targetAnimal.obj.transform.position) < maxEscapeDistance) {	
+		if(targetAnimal.obj != null && Vector3.Distance(gameObject.transform.position,targetAnimal.obj.transform.position) < maxEscapeDistance) {	
 			return true;
 		}
 		return false;

@@ -99,7 +99,7 @@ public class Dinosaur : Animal {
     {
     }
 	public  override void EscapeChange () {
-		// Leaves escape only once the enemy is at least maxEscapeDistance away, then picks a new
+		// Leaves escape once the enemy is gone or at least maxEscapeDistance away, then picks a new
 		// heading and a 15 to 20 second patrol.
 		if (!IsEnemyAround ()) {
 			time = 0;
@@ -303,7 +303,7 @@ public class Dinosaur : Animal {
 
 
 	public bool IsEnemyAround() {
-		if (Vector3.Distance (gameObject.transform.position, enemy.transform.position) < maxEscapeDistance)
+		if (enemy != null && Vector3.Distance (gameObject.transform.position, enemy.transform.position) < maxEscapeDistance)
 		{
 			return true;
 		}

@@ -113,7 +113,7 @@ public class Game0001 : MonoBehaviour {
                 dinos[i].obj.SetActive(false);
             }
         }
-        int[] ints = RandomInt(dinos.Length, points.Length);
+        int[] ints = RandomInt(dinos.Length, Mathf.Min(dinos.Length, points.Length));
         for (int i = 0; i < ints.Length; i++)
         {
             int d = ints[i];
@@ -136,7 +136,7 @@ public class Game0001 : MonoBehaviour {
             int[] randResult = new int[n];
             randResult[0] = Random.Range(0, count);
             int i = 1; //当前已获取的个数
-            do
+            while (i < n)
             {
                 int rand = Random.Range(0, count);
                 bool isExist = false; //判断随机数是否已经存在
@@ -160,7 +160,6 @@ public class Game0001 : MonoBehaviour {
 
                 i++;
             }
-            while (i < n);
             return randResult;
     }
 }

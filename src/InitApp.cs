@@ -146,8 +146,8 @@ public class InitApp : MonoBehaviour {
             string text = www.text;
             if (text != null && text != string.Empty)
             {
-                PlayerPrefs.SetString("configxml2", text);
                 LoadXml222(text);
+                PlayerPrefs.SetString("configxml2", text);
             }
 
         }
@@ -214,9 +214,11 @@ public class InitApp : MonoBehaviour {
         {
             Texture2D texture = (request.downloadHandler as DownloadHandlerTexture).texture;
             Config.adverTex = texture;
+            request.Dispose();
         }
         else
         {
+            request.Dispose();
             yield break;
         }
     }

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Net;
 using System.IO;
+using System.Threading.Tasks;
 
 public class ItemScript : MonoBehaviour {
     private string prompt="ss";
@@ -91,7 +92,9 @@ public class ItemScript : MonoBehaviour {
         request = (HttpWebRequest)HttpWebRequest.Create(uri);
         request.Timeout = 900000000;
 
-        long countLength = request.GetResponse().ContentLength;
+        Task<WebResponse> response = request.GetResponseAsync();
+        while (!response.IsCompleted) yield return null;
+        long countLength = response.Result.ContentLength;
         long lStartPos = 0;
         FileStream fs = new FileStream(strTmpFile, FileMode.Create);
         if (lStartPos > 0)
@@ -100,17 +103,21 @@ public class ItemScript : MonoBehaviour {
             print(lStartPos);
         }
 
-        HttpWebResponse res = (HttpWebResponse)request.GetResponse();
+        HttpWebResponse res = (HttpWebResponse)response.Result;
         Stream ns = res.GetResponseStream();
         int len = 8192;
         byte[] nbytes = new byte[len];
         int nReadSize = 0;
-        nReadSize = ns.Read(nbytes, 0, len);
+        Task<int> read = ns.ReadAsync(nbytes, 0, len);
+        while (!read.IsCompleted) yield return null;
+        nReadSize = read.IsFaulted ? 0 : read.Result;
 
         while (nReadSize > 0)
         {
             fs.Write(nbytes, 0, nReadSize);
-            nReadSize = ns.Read(nbytes, 0, len);
+            read = ns.ReadAsync(nbytes, 0, len);
+            while (!read.IsCompleted) yield return null;
+            nReadSize = read.IsFaulted ? 0 : read.Result;
 
             Double dDownloadedLength = fs.Length * 1.0 / 1024 / 1024;
             dSize = dDownloadedLength;
@@ -128,7 +135,9 @@ public class ItemScript : MonoBehaviour {
         fs.Close();
         if (dSize < totalSize)
         {
-            
+            File.Delete(strTmpFile);
+            dSize = 0;
+            SetBtnText("点击下载");
         }
         else
         {

@@ -99,7 +99,7 @@ public class LevelController : MonoBehaviour {
 		}
 		GameObject player = levelAttributes [level].model;
 		if (player != null) {
-			GameObject go = (GameObject)GameObject.Instantiate(player,rotAsVR.transform.position,new Quaternion(0,0,0,0));
+			GameObject go = (GameObject)GameObject.Instantiate(player,rotAsVR.transform.position,Quaternion.identity);
 			rotAsVR.trans = go.transform;
 		}
 	}

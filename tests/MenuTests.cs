@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,9 @@ using Xunit;
 public class MenuTests : Playing
 {
     static readonly string server = Path.Combine(FindUp("stubs"), "server", "testweb");
+
+    // Runs frames until done, as a player waits for the network; false after 5 s.
+    bool FramesUntil(Func<bool> done) => SpinWait.SpinUntil(() => { Do("frames 1"); return done(); }, 5000);
 
     static string FindUp(string folder)
     {
@@ -70,6 +74,19 @@ public class MenuTests : Playing
     [Fact]
     public void StartUpReadsTheAdAndTheDinosaurListAndOpensTheAdOnQuit()
     {
+        string list = Path.Combine(server, "dinosadver2.xml");
+        File.Move(list, list + ".away");
+        try
+        {
+            File.WriteAllText(list, "503 Service Unavailable");
+            Start("menu");
+            Do("frames 2");
+        }
+        finally
+        {
+            File.Delete(list);
+            File.Move(list + ".away", list);
+        }
         Start("menu");
         Do("frames 2");
         Assert.Equal("Y", Config.isAdver);
@@ -119,8 +136,8 @@ public class MenuTests : Playing
         Start("menu");
         Do("frames 1");
         Start("download");
-        Do("frames 1", "send spinosaurus OnClick", "frames 2");
-        Assert.Equal("已下载", Text("spinosaurus"));
+        Do("frames 1", "send spinosaurus OnClick");
+        Assert.True(FramesUntil(() => Text("spinosaurus") == "已下载"));
         Assert.True(File.Exists(Application.persistentDataPath + "\\spinosaurus"));
 
         Start("download");
@@ -141,14 +158,22 @@ public class MenuTests : Playing
     }
 
     [Fact]
-    public void DownloadShowsItsProgressWhileTheBundleComes()
+    public void DownloadShowsItsProgressWhileTheServerStallsAndCanBeRetriedWhenCutOff()
     {
         using HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:18080/");
         listener.Start();
+        using ManualResetEventSlim resume = new ManualResetEventSlim();
+        bool stalledOut = false;
         Task.Run(() =>
         {
+            // The first answer stops halfway until the test resumes it, then breaks off; the second is whole.
             HttpListenerContext context = listener.GetContext();
+            context.Response.ContentLength64 = 20000;
+            context.Response.OutputStream.Write(new byte[10000]);
+            stalledOut = !resume.Wait(5000);
+            context.Response.Abort();
+            context = listener.GetContext();
             context.Response.ContentLength64 = 20000;
             context.Response.OutputStream.Write(new byte[20000]);
             context.Response.Close();
@@ -156,10 +181,14 @@ public class MenuTests : Playing
         Config.abundleUrl = "http://127.0.0.1:18080/";
         Config.downLoadPrefabNames[0] = "big";
         Start("download");
-        Do("frames 1", "send big OnClick", "frames 1");
-        Assert.Matches("^[1-9][0-9]%$", Text("big"));
-        Do("frames 3");
-        Assert.Equal("已下载", Text("big"));
+        Do("frames 1", "send big OnClick");
+        Assert.True(FramesUntil(() => Text("big").EndsWith('%')));
+        Assert.False(stalledOut);
+        resume.Set();
+        Assert.True(FramesUntil(() => Text("big") == "点击下载"));
+        Assert.False(File.Exists(Application.persistentDataPath + "\\big.temp"));
+        Do("send big OnClick");
+        Assert.True(FramesUntil(() => Text("big") == "已下载"));
     }
 
     [Fact]

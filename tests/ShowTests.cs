@@ -66,5 +66,12 @@ public class ShowTests : Playing
         }
         Assert.Equal("正确率：90%", Text("rate"));
         Assert.Null(GameObject.Find("question"));
+
+        Start("game0001");
+        Game0001 fewer = Find<Game0001>("Game0001");
+        fewer.dinos = fewer.dinos.Take(2).ToArray();
+        Do("frames 1");
+        Assert.Equal(2, fewer.dinos.Count(d => d.obj.activeSelf));
+        Assert.Equal("选择正确的恐龙:" + fewer.rightObj.name, Text("question"));
     }
 }

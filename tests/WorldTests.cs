@@ -170,6 +170,12 @@ public class WorldTests : Playing
         Assert.Null(FlagFor(carnivore, player.gameObject));
         player.transform.position = new Vector3(-150, 1, -5);
         Assert.Equal(TargetAnimal.FLAG_ENEMY, FlagFor(carnivore, player.gameObject));
+
+        // An enemy that is destroyed while the carnivore flees ends the escape.
+        Assert.Contains(Enumerable.Range(0, 60), _ => { Do("frames 1"); return carnivore.status == Animal.Status.escape; });
+        Object.Destroy(player.gameObject);
+        Do("frames 1");
+        Assert.Equal(Animal.Status.patrol, carnivore.status);
     }
 
     [Fact]
@@ -186,6 +192,9 @@ public class WorldTests : Playing
         Do("frames 20");
         Assert.Equal(Animal.Status.escape, dinosaur.status);
         Assert.InRange(dinosaur.transform.eulerAngles.y, 270, 359);
+        Object.Destroy(dinosaur.enemy);
+        Do("frames 1");
+        Assert.Equal(Animal.Status.patrol, dinosaur.status);
     }
 
     [Fact]

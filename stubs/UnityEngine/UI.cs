@@ -40,7 +40,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         string url;
         public string error { get; private set; }
@@ -55,6 +55,8 @@ namespace UnityEngine.Networking
             ((DownloadHandlerTexture)downloadHandler).texture = www.texture;
             return new AsyncOperation();
         }
+
+        public void Dispose() => downloadHandler = null;
     }
 
     public class DownloadHandler { }
