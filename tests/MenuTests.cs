@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -13,6 +14,23 @@ public class MenuTests : Playing
 
     // Runs frames until done, as a player waits for the network; false after 5 s.
     bool FramesUntil(Func<bool> done) => SpinWait.SpinUntil(() => { Do("frames 1"); return done(); }, 5000);
+
+    // Serves text in place of the server's file, or no file when text is null, while act runs.
+    static void WhileServing(string file, string text, Action act)
+    {
+        string path = Path.Combine(server, file);
+        File.Move(path, path + ".away");
+        try
+        {
+            if (text != null) File.WriteAllText(path, text);
+            act();
+        }
+        finally
+        {
+            File.Delete(path);
+            File.Move(path + ".away", path);
+        }
+    }
 
     static string FindUp(string folder)
     {
@@ -74,19 +92,11 @@ public class MenuTests : Playing
     [Fact]
     public void StartUpReadsTheAdAndTheDinosaurListAndOpensTheAdOnQuit()
     {
-        string list = Path.Combine(server, "dinosadver2.xml");
-        File.Move(list, list + ".away");
-        try
+        WhileServing("dinosadver2.xml", "503 Service Unavailable", () =>
         {
-            File.WriteAllText(list, "503 Service Unavailable");
             Start("menu");
             Do("frames 2");
-        }
-        finally
-        {
-            File.Delete(list);
-            File.Move(list + ".away", list);
-        }
+        });
         Start("menu");
         Do("frames 2");
         Assert.Equal("Y", Config.isAdver);
@@ -117,17 +127,12 @@ public class MenuTests : Playing
         Do("frames 1");
         Assert.Equal(File.ReadAllText(message), Text("message"));
 
-        File.Move(message, message + ".away");
-        try
+        WhileServing("dinosuar.jsp", null, () =>
         {
             Start("download");
             Do("frames 1");
             Assert.Equal("there is no thing", Text("message"));
-        }
-        finally
-        {
-            File.Move(message + ".away", message);
-        }
+        });
     }
 
     [Fact]
@@ -182,7 +187,7 @@ public class MenuTests : Playing
         Config.downLoadPrefabNames[0] = "big";
         Start("download");
         Do("frames 1", "send big OnClick");
-        Assert.True(FramesUntil(() => Text("big").EndsWith('%')));
+        Assert.True(FramesUntil(() => Regex.IsMatch(Text("big"), "^[1-9][0-9]%$")));
         Assert.False(stalledOut);
         resume.Set();
         Assert.True(FramesUntil(() => Text("big") == "点击下载"));
