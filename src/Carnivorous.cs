@@ -260,20 +260,20 @@ public class Carnivorous : Animal {
 		
 		if(obj==null) return null;
 		if(obj.tag=="Player" || obj.tag=="carnivorous") {
-			int isEnemy = 0;		//判定对象是否为敌人，工具为对象中attack的大小。
+			int targetAttack = 0;		//判定对象是否为敌人，工具为对象中attack的大小。
 
 			if(obj.tag=="Player") {
 				Player player = obj.GetComponent<Player>();
-				isEnemy = player.attack;
+				targetAttack = player.attack;
 			}
 			else if(obj.tag=="carnivorous") {
 				Carnivorous car = obj.GetComponent<Carnivorous>();
-				isEnemy = car.attack;
+				targetAttack = car.attack;
 			}
 
 
 			// Equal attack values give neither an enemy nor food.
-			if(attack < isEnemy) {		//是敌人，需要逃跑。在这个if里面设置的都是调头标记
+			if(attack < targetAttack) {		//是敌人，需要逃跑。在这个if里面设置的都是调头标记
 				// Inside minEscapeDistance the creature flees from any direction, and
 				// escapeChangeRot keeps its previous value.
 				if(Vector3.Distance(gameObject.transform.position,obj.transform.position) < minEscapeDistance) {		//进入调头阈值
@@ -317,7 +317,7 @@ public class Carnivorous : Animal {
 					}
 				}
 			}
-			else if(attack > isEnemy) {		//比他弱，需要捕食
+			else if(attack > targetAttack) {		//比他弱，需要捕食
 
 				if(Vector3.Distance(gameObject.transform.position,obj.transform.position) < maxEscapeDistance) {		//捕食半径，用escape的最长半径。
 					Vector3 vec = obj.transform.position - transform.position;		//目标向量		

@@ -12,10 +12,10 @@ public class ChangeModelButton : MonoBehaviour {
 	public void Fenxiang (){
 		// Sharing only happens on Android; on other platforms this does nothing.
 		if(Application.platform==RuntimePlatform.Android){
-			AndroidJavaClass jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo1 = jo.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 			// The current activity must define onPress taking one string argument.
-			jo1.Call("onPress",new object[]{"这游戏真好玩，快来下载吧！"});
+			jo.Call("onPress",new object[]{"这游戏真好玩，快来下载吧！"});
 		}
 	}
 

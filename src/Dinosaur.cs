@@ -114,17 +114,17 @@ public class Dinosaur : Animal {
         {
             
             time = 0;
-            // Integer Random.Range excludes the max, so t1 is 0 or 1, an even split between patrol
-            // and rest.
-            int t1 = Random.Range(0, 2);
-            if (t1 == 0)
+            // Integer Random.Range excludes the max, so rand is 0 or 1, an even split between
+            // patrol and rest.
+            int rand = Random.Range(0, 2);
+            if (rand == 0)
             {
                 status = Status.patrol;
                 PlayPatrolSound();
                 patrolRestChangeRot = Random.Range(-180f, 180f);
                 patrolRestChangeTime = Random.Range(15f, 20f);
             }
-            else if (t1 == 1)
+            else if (rand == 1)
             {
                 status = Status.rest;
                 patrolRestChangeRot = 0;
@@ -145,15 +145,15 @@ public class Dinosaur : Animal {
 		{
             
 			time = 0;
-            int t1 = Random.Range(0, 2);
-			if (t1 == 0)
+            int rand = Random.Range(0, 2);
+			if (rand == 0)
 			{
 				status = Status.patrol;//状态机 
                 PlayPatrolSound();
                 patrolRestChangeRot = Random.Range(-180f, 180f);
 				patrolRestChangeTime = Random.Range(15f, 20f);
 			}
-			else if (t1 == 1)
+			else if (rand == 1)
 			{
 				status = Status.rest;
                 patrolRestChangeTime = Random.Range(3f, 5f);
@@ -220,38 +220,38 @@ public class Dinosaur : Animal {
 
         GameObject enemy = InitScene.RandomCarnivore();//全场随机刷取敌人
 
-        GameObject obj1 = enemy;
-		if (obj1 == null) {
+        GameObject hunter = enemy;
+		if (hunter == null) {
 			return null;
 		}
 
-		float mass1 = 0;
-		if (obj1.tag == "Player") {
-			Player player = obj1.GetComponent<Player>();
-			mass1 = player.maxFood;
-		} else if (obj1.tag == "carnivorous") {
-			Carnivorous carnivorous = obj1.GetComponent<Carnivorous>();
-			mass1 = carnivorous.maxFood;
+		float hunterMaxFood = 0;
+		if (hunter.tag == "Player") {
+			Player player = hunter.GetComponent<Player>();
+			hunterMaxFood = player.maxFood;
+		} else if (hunter.tag == "carnivorous") {
+			Carnivorous carnivorous = hunter.GetComponent<Carnivorous>();
+			hunterMaxFood = carnivorous.maxFood;
 		}
 
 
         // Flees only from a target whose maxFood is at least this body's mass, and other tags
-        // leave mass1 at 0. Inside minEscapeDistance it flees whatever the facing, without setting
-        // escapeChangeRot.
-        if (mass1 >= this.GetComponent<Rigidbody>().mass)
+        // leave hunterMaxFood at 0. Inside minEscapeDistance it flees whatever the facing,
+        // without setting escapeChangeRot.
+        if (hunterMaxFood >= this.GetComponent<Rigidbody>().mass)
 		{
 			//距离
-			if (Vector3.Distance (gameObject.transform.position, obj1.transform.position) < minEscapeDistance) {
+			if (Vector3.Distance (gameObject.transform.position, hunter.transform.position) < minEscapeDistance) {
                 //变成逃跑咯
-                return obj1;
+                return hunter;
 
 			}
 
 			// Between the two distances, it flees only from a target ahead (d >= 0) when isFoward,
 			// or behind when not.
-			if (Vector3.Distance (gameObject.transform.position, obj1.transform.position) < maxEscapeDistance) {
+			if (Vector3.Distance (gameObject.transform.position, hunter.transform.position) < maxEscapeDistance) {
 
-				Vector3 tmp = obj1.transform.position - transform.position;
+				Vector3 tmp = hunter.transform.position - transform.position;
 					
 
 				float d = Vector3.Dot (transform.forward, tmp);//点乘
@@ -272,7 +272,7 @@ public class Dinosaur : Animal {
 						{
 							escapeChangeRot = 90;
 						}
-                        return obj1;
+                        return hunter;
                     }
 				}
 				else {
@@ -291,7 +291,7 @@ public class Dinosaur : Animal {
 						{
 							escapeChangeRot =-90 ;
 						}
-                        return obj1;
+                        return hunter;
                     }
 				}
 

@@ -81,15 +81,15 @@ public class FlyDinosaur : Animal {
 		{
            
 			time = 0;
-            int t1 = Random.Range(0, 2);
-			if (t1 == 0)
+            int rand = Random.Range(0, 2);
+			if (rand == 0)
 			{
 				status = Status.patrol;//状态机 
                 PlayPatrolSound();
                 patrolRestChangeRot = Random.Range(-180f, 180f);
 				patrolRestChangeTime = Random.Range(15f, 20f);
 			}
-			else if (t1 == 1)
+			else if (rand == 1)
 			{
 				status = Status.rest;
                 patrolRestChangeTime = Random.Range(3f, 5f);

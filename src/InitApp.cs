@@ -39,11 +39,11 @@ public class InitApp : MonoBehaviour {
             string xmlText = PlayerPrefs.GetString("configxml2", string.Empty);
             if (xmlText == string.Empty)
             {
-                StartCoroutine(LoadWebXml2222());
+                StartCoroutine(LoadWebDinosXml());
             }
             else
             {
-                LoadXml222(xmlText);
+                LoadDinosXml(xmlText);
             }
         }
         else
@@ -66,7 +66,7 @@ public class InitApp : MonoBehaviour {
             string prefab = file_SaveUrl + Config.downLoadPrefabNames[i];
             if (File.Exists(prefab) && !IsInConfig(Config.downLoadPrefabNames[i]))
             {
-                AssetLoadFromFile2(prefab, Config.downLoadPrefabNames[i],i);
+                AssetLoadFromFile(prefab, Config.downLoadPrefabNames[i],i);
             }
         }
         Debug.Log(Config.bombVedioUrl[0]);
@@ -83,7 +83,7 @@ public class InitApp : MonoBehaviour {
         }
         return false;
     }
-    public void AssetLoadFromFile2(string path, string prefabName, int i)
+    public void AssetLoadFromFile(string path, string prefabName, int i)
     {
         //读取ab资源
         FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
@@ -134,7 +134,7 @@ public class InitApp : MonoBehaviour {
 
         }
     }
-    IEnumerator LoadWebXml2222()
+    IEnumerator LoadWebDinosXml()
     {
 
         string url = "http://app.dinoserver.example/testweb/dinosadver2.xml";
@@ -146,13 +146,13 @@ public class InitApp : MonoBehaviour {
             string text = www.text;
             if (text != null && text != string.Empty)
             {
-                LoadXml222(text);
+                LoadDinosXml(text);
                 PlayerPrefs.SetString("configxml2", text);
             }
 
         }
     }
-    void LoadXml222(string text)
+    void LoadDinosXml(string text)
     {
         Debug.Log(text);
         text = text.Trim();

@@ -6,9 +6,9 @@ public class InitApp2 : MonoBehaviour {
     public TextMesh tm;
 	// Use this for initialization
 	void Start () {
-        StartCoroutine(DownAdver());
+        StartCoroutine(DownMessage());
 	}
-    IEnumerator DownAdver()
+    IEnumerator DownMessage()
     {
         string url = "http://app.dinoserver.example/testweb/dinosuar.jsp";
 

@@ -12,7 +12,7 @@ public class Main_Cross : MonoBehaviour {
 		// loads the scene named after that object.
 		if(Input.GetButtonDown("Fire1"))
 		{
-			GameObject go = Change(cross);
+			GameObject go = GetHitObject(cross);
 			
 			if(go != null)
 			{
@@ -29,7 +29,7 @@ public class Main_Cross : MonoBehaviour {
 		}
 	}
 
-	private GameObject Change(Transform cross) {
+	private GameObject GetHitObject(Transform cross) {
 		
 		Vector3 v3 = new Vector3 (0,0,0);
 		RaycastHit raycastHit;
