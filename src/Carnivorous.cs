@@ -226,14 +226,12 @@ public class Carnivorous : Animal {
 	public bool IsForwardCanGo() {
 		if(raycastObj == null)
 			return true;
-		Vector3 vec = new Vector3(0,0,0);
 		RaycastHit hit;
 		GameObject go = null;
 		float y = 0.0f;
 		// Casts straight down from raycastObj, so the hit is whatever lies under that probe point,
 		// not what lies ahead of the body.
 		if(Physics.Raycast (raycastObj.position, -Vector3.up, out hit)) {
-			vec = hit.point;
 			go = hit.collider.gameObject;
 			y = hit.point.y;
 		}
@@ -369,12 +367,9 @@ public class Carnivorous : Animal {
 	public bool IsFoodAround() {
 		if(raycastObj == null)
 			return false;
-		Vector3 vec = new Vector3(0,0,0);
 		RaycastHit hit;
 		GameObject go = null;
-		float y = 0.0f;
 		if(Physics.Raycast (raycastObj.position, -Vector3.up, out hit)) {
-			vec = hit.point;
 			go = hit.collider.gameObject;
 		}
 		// The prey counts as caught once the downward ray under raycastObj lands on its collider.

@@ -195,13 +195,11 @@ public class Dinosaur : Animal {
         
 		if (raycastObj == null)
 			return true;
-		Vector3 target = new Vector3(0,0,0);
 		RaycastHit hit;
 		GameObject obj = null;
 		float y = 0;
 		if (Physics.Raycast(raycastObj.position, - Vector3.up, out hit))
 		{
-			target = hit.point;
 			obj = hit.collider.gameObject;
 			y = hit.point.y;
 		}
@@ -218,9 +216,8 @@ public class Dinosaur : Animal {
 
 	public GameObject GetEnemy() {
 
-        GameObject enemy = InitScene.RandomCarnivore();//全场随机刷取敌人
+        GameObject hunter = InitScene.RandomCarnivore();//全场随机刷取敌人
 
-        GameObject hunter = enemy;
 		if (hunter == null) {
 			return null;
 		}

@@ -113,14 +113,12 @@ public class FlyDinosaur : Animal {
 
         if (raycastObj == null)
             return true;
-        Vector3 target = new Vector3(0, 0, 0);
         RaycastHit hit;
         GameObject obj = null;
         // Height comes from the body itself, not the hit point, so this keeps it above minY.
         float y =  this.transform.position.y;
         if (Physics.Raycast(raycastObj.position, -Vector3.up, out hit))
         {
-            target = hit.point;
             obj = hit.collider.gameObject;
           
 

@@ -69,7 +69,7 @@ public class Game0001 : MonoBehaviour {
     }
     public void LastUI()
     {
-        float ri = (float)rightCount / (float)queCount * 100;
+        float ri = (float)rightCount / queCount * 100;
         tmLast.text = "正确率：" + (int)ri + "%";
         for (int i = 0; i < notLast.Length; i++)
         {

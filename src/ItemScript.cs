@@ -27,7 +27,6 @@ public class ItemScript : MonoBehaviour {
         urlPath2 = urlPath + prefabName;
         file_SaveUrl = Application.persistentDataPath + "\\";
         file_SaveUrl2 = file_SaveUrl + prefabName;
-        DirectoryInfo dif = new DirectoryInfo(file_SaveUrl2);
         if (File.Exists(file_SaveUrl2))
         {
             SetBtnText("已下载");

@@ -80,7 +80,7 @@ public class LevelController : MonoBehaviour {
 			float nextMinExp = levelAttributes [level + 1].minExp - levelAttributes [level].minExp;//下一个级别最低经验值
 			// Fill fraction between this and next threshold; for thresholds 100 and 300 with exp
 			// 200 it is 100/200 = 0.5.
-			float x = currentExp * 1.0f / nextMinExp;
+			float x = currentExp / nextMinExp;
 			greenObj.transform.localScale = new Vector3 (x, v3.y, v3.z);
 		}
 		// Saving exp here means every UI refresh persists progress.

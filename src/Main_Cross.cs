@@ -31,12 +31,10 @@ public class Main_Cross : MonoBehaviour {
 
 	private GameObject GetHitObject(Transform cross) {
 		
-		Vector3 v3 = new Vector3 (0,0,0);
 		RaycastHit raycastHit;
 		GameObject go = null;
 
 		if (Physics.Raycast (cross.position, cross.forward, out raycastHit)) {
-			v3 = raycastHit.point;
 			go = raycastHit.collider.gameObject;
 		}
 		return go;

@@ -60,10 +60,9 @@ public class ShowDinosaur : MonoBehaviour {
     }
     public void ShowVedio()
     {
-        string brr = dinos[index].vedioUrl;
-        if (brr != null && brr != string.Empty)
+        string path = dinos[index].vedioUrl;
+        if (path != null && path != string.Empty)
         {
-            string path = dinos[index].vedioUrl;
             Handheld.PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.CancelOnInput);
         }
     }
