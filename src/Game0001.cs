@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Game0001 : MonoBehaviour {
     public bool isOk = true;
-    public static Game0001 instant;
+    public static Game0001 instance;
     public Dinosaur2[] dinos;
     public Transform[] points;
     public GameObject rightObj;
@@ -20,7 +20,7 @@ public class Game0001 : MonoBehaviour {
     public GameObject[] notLast;
 	// Use this for initialization
 	void Start () {
-        instant = this;
+        instance = this;
         LoadDownLoadSource();
         RandomDinos();
 	}

@@ -8,7 +8,7 @@ public class Game0001_Cross : MonoBehaviour {
 	public Transform cross;
 
 	void Update () {
-		Game0001 game = Game0001.instant;
+		Game0001 game = Game0001.instance;
 		if(Input.GetButtonDown("Fire1") && game.isOk && game.clickTime > game.clickInteval) {
 			RaycastHit raycastHit;
 			GameObject go = null;

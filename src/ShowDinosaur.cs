@@ -5,7 +5,7 @@ using UnityEngine.UI;
 [AddComponentMenu("dinosaur/ShowDinosaur")]
 public class ShowDinosaur : MonoBehaviour {
     public Dinosaur2[] dinos;
-    public static ShowDinosaur instant;
+    public static ShowDinosaur instance;
     private int index;
     private Animation nowAni;
     public TextMesh tmShowLabel;
@@ -20,7 +20,7 @@ public class ShowDinosaur : MonoBehaviour {
     [ContextMenu("添加恐龙")]
     public void Init()
     {
-        instant = this;
+        instance = this;
         Pre();
 
     }

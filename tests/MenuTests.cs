@@ -159,7 +159,7 @@ public class MenuTests : Playing
         Assert.Equal("Handheld.PlayFullScreenMovie http://app.gamehost.example/testweb/spinosaurus.mp4\n", Do("send ShowDinosaur ShowVedio"));
         Start("game0001");
         Do("frames 1");
-        Assert.Equal(6, Game0001.instant.dinos.Length);
+        Assert.Equal(6, Game0001.instance.dinos.Length);
     }
 
     [Fact]

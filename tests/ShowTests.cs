@@ -38,7 +38,7 @@ public class ShowTests : Playing
     {
         Start("game0001");
         Do("frames 30");
-        Game0001 game = Game0001.instant;
+        Game0001 game = Game0001.instance;
         GameObject[] shown = game.dinos.Select(d => d.obj).Where(o => o.activeSelf).ToArray();
         Assert.Equal(new[] { -6f, 0f, 6f }, shown.Select(o => o.transform.position.x).OrderBy(x => x));
         Assert.Contains(game.rightObj, shown);
